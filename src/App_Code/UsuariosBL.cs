@@ -1,0 +1,12 @@
+using System.Data;
+
+namespace Caltavan.Comun.BL
+{
+    public class UsuariosBL
+    {
+        public DataTable ListarUsuarios()
+        {
+            return Util.Consultar("SELECT IdUsuario, Nombre FROM Usuario ORDER BY Nombre");
+        }
+    }
+}
