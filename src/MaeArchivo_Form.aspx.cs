@@ -210,7 +210,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
     protected void gvw_Datos_SelectedIndexChanged(object sender, EventArgs e)
     {
         txt_Codigo.Text = gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[1].Text;
-        txt_Descripcion.Text = gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[2].Text;
+        txt_Descripcion.Text = Server.HtmlDecode(gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[2].Text);
 
         // A list item is picked only when the grid id exists in the list. Otherwise the list keeps
         // its previous selection.
@@ -292,7 +292,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
     {
         for (int i = 0; i < gvw_Datos.Rows.Count; i++)
         {
-            if (((CheckBox)gvw_Datos.Rows[i].Cells[5].Controls[1]).Checked == true)
+            if (((CheckBox)gvw_Datos.Rows[i].Cells[7].Controls[1]).Checked == true)
             {
                 try
                 {
