@@ -111,6 +111,7 @@ public class Pruebas : IClassFixture<Sitio>
         Insertar("Gestión & Archivo");
         string id = Sql("SELECT IdArchivo FROM MaeArchivo");
         string html = Grilla(Abrir(), "Select$0");
+        Assert.Contains("<meta charset=\"utf-8\"", html); // a browser posts in it
         Assert.Equal(id, Valor(html, "txt_Codigo"));
         Assert.Matches("selected=\"selected\" value=\"1\">Ana[\\s\\S]*selected=\"selected\" value=\"2\">Gerencia", html);
         Assert.Contains(P + "btn_Eliminar", html);
