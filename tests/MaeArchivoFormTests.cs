@@ -72,7 +72,7 @@ public class Pruebas : IClassFixture<Sitio>
         string html = Abrir();
         Assert.Contains("Parametros > Archivos", html);
         Assert.Matches("<td>Actas</td><td style=\"display:none;\">1</td><td>Ana Torres</td><td style=\"display:none;\">2</td><td>Gerencia Comercial</td>", html);
-        Assert.Matches("\"0\">-- Seleccione --</option>\\s*<option value=\"1\">Ana[\\s\\S]*\"0\">-- Seleccione --</option>\\s*<option value=\"2\">Gerencia", Boton(html, "btn_Nuevo"));
+        Assert.Matches("\"0\">-- Seleccione --</option>\\s*<option value=\"1\">Ana[\\s\\S]*\"0\">-- Seleccione --</option>\\s*<option value=\"1\">Gerencia", Boton(html, "btn_Nuevo"));
     }
 
     [Fact]

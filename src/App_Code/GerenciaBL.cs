@@ -6,7 +6,7 @@ namespace Caltavan.Comun.BL
     {
         public DataTable ListarGerencia()
         {
-            return Util.Consultar("SELECT IdGerencia, Descripcion FROM Gerencia ORDER BY Descripcion");
+            return Util.Consultar("SELECT IdGerencia, Descripcion FROM Gerencia");
         }
     }
 }

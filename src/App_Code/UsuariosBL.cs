@@ -6,7 +6,7 @@ namespace Caltavan.Comun.BL
     {
         public DataTable ListarUsuarios()
         {
-            return Util.Consultar("SELECT IdUsuario, Nombre FROM Usuario ORDER BY Nombre");
+            return Util.Consultar("SELECT IdUsuario, Nombre FROM Usuario");
         }
     }
 }
