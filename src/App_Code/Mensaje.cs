@@ -5,7 +5,6 @@ namespace Caltavan.Comun.BL
 {
     public static class Mensaje
     {
-        /// <summary>Shows the text in a browser alert once the response has loaded.</summary>
         public static void MessageBox(string texto, Page pagina)
         {
             pagina.ClientScript.RegisterStartupScript(pagina.GetType(), texto,
