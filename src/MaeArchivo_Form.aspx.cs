@@ -301,10 +301,10 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
                         Mensaje.MessageBox("Este registro tiene asociado documentos, eliminelos y vuelva a intentarlo", this);
                     }
                 }
-                catch (Exception ex) { Mensaje.MessageBox("Este registro tiene asociado indices, eliminelos y vuelva a intentarlo", this); return; }
+                catch (Exception ex) { Mensaje.MessageBox("Este registro tiene asociado indices, eliminelos y vuelva a intentarlo", this); break; }
             }
         }
-        // Reloads the grid after the loop so rows deleted before a -1 result are no longer shown.
+        // Reloads the grid after the loop so deleted rows are no longer shown.
         CargarData();
     }
 }

@@ -149,16 +149,14 @@ public class Pruebas : IClassFixture<Sitio>
     [Fact]
     public void Eliminar_marcados_respeta_documentos_e_indices()
     {
-        Insertar("Uno", "Con documentos", "Tres");
+        Insertar("Borrado", "Con documentos", "Con indices", "Siguiente");
         Sql("INSERT INTO Documento (IdArchivo) SELECT IdArchivo FROM MaeArchivo WHERE Descripcion = 'Con documentos'");
-        Assert.Contains("alert('Este registro tiene asociado documentos", EliminarMarcados());
-        Assert.Equal("Con documentos", Sql("SELECT Descripcion FROM MaeArchivo"));
-
-        Sql("DELETE FROM Documento; DELETE FROM MaeArchivo");
-        Insertar("Con indices", "Siguiente");
-        Sql("INSERT INTO Indice (IdArchivo) SELECT MIN(IdArchivo) FROM MaeArchivo");
-        Assert.Contains("alert('Este registro tiene asociado indices", EliminarMarcados());
-        Assert.Equal("2", Sql("SELECT COUNT(*) FROM MaeArchivo"));
+        Sql("INSERT INTO Indice (IdArchivo) SELECT IdArchivo FROM MaeArchivo WHERE Descripcion = 'Con indices'");
+        string html = EliminarMarcados();
+        Assert.Contains("alert('Este registro tiene asociado documentos", html);
+        Assert.Contains("alert('Este registro tiene asociado indices", html);
+        Assert.DoesNotContain("<td>Borrado</td>", html);
+        Assert.Equal("Con documentos\nCon indices\nSiguiente", Sql("SELECT Descripcion FROM MaeArchivo"));
     }
 
     [Fact]
