@@ -268,9 +268,10 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
         int idBorrar = Convert.ToInt32(txt_Codigo.Text);
         try
         {
-            objMaeArchivoBL.EliminarMaeArchivo(idBorrar);
-            
-            Mensaje.MessageBox(Constantes.TraerMensajeEliminacion(), this);
+            if (objMaeArchivoBL.EliminarMaeArchivo(idBorrar).Equals(-1))
+                Mensaje.MessageBox("Este registro tiene asociado documentos, eliminelos y vuelva a intentarlo", this);
+            else
+                Mensaje.MessageBox(Constantes.TraerMensajeEliminacion(), this);
             modoForm = Modo.Consulta;
             CambiarVista();
             ActualizarData();

@@ -137,6 +137,8 @@ public class Pruebas : IClassFixture<Sitio>
         Assert.Contains("alert('El registro se elimino", html);
         Assert.Contains("<td>Pagina 1</td>", html);
         Assert.Equal("10", Sql("SELECT COUNT(*) FROM MaeArchivo"));
+        Sql("INSERT INTO Documento (IdArchivo) SELECT MIN(IdArchivo) FROM MaeArchivo");
+        Assert.Contains("alert('Este registro tiene asociado documentos", Boton(Grilla(html, "Select$0"), "btn_Eliminar"));
     }
 
     static string EliminarMarcados()
