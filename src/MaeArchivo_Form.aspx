@@ -23,7 +23,7 @@
     <anthem:Panel ID="pnl_EditGrid" runat="server" Visible="false">
         Codigo: <anthem:TextBox ID="txt_Codigo" runat="server" ReadOnly="true" /><br />
         Descripcion: <anthem:TextBox ID="txt_Descripcion" runat="server" /><br />
-        Usuario: <anthem:DropDownList ID="ddl_Modulos" runat="server" /><br />
+        Usuario: <anthem:DropDownList ID="ddl_Usuario" runat="server" /><br />
         Gerencia: <anthem:DropDownList ID="ddl_Gerencia" runat="server" /><br />
         <anthem:Button ID="btn_Aceptar" runat="server" Text="Aceptar" OnClick="btn_Aceptar_Click" />
         <anthem:Button ID="btn_Eliminar" runat="server" Text="Eliminar" OnClick="btn_Eliminar_Click" />

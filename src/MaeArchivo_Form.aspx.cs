@@ -37,11 +37,11 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
 
     private void CargarCombos()
     {
-        ddl_Modulos.DataTextField = "Nombre";
-        ddl_Modulos.DataValueField = "IdUsuario";
-        ddl_Modulos.DataSource = new UsuariosBL().ListarUsuarios();
-        ddl_Modulos.DataBind();
-        Util.AgregarSeleccione(ddl_Modulos);
+        ddl_Usuario.DataTextField = "Nombre";
+        ddl_Usuario.DataValueField = "IdUsuario";
+        ddl_Usuario.DataSource = new UsuariosBL().ListarUsuarios();
+        ddl_Usuario.DataBind();
+        Util.AgregarSeleccione(ddl_Usuario);
 
 
         ddl_Gerencia.DataTextField = "Descripcion";
@@ -124,11 +124,11 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
     {
         txt_Codigo.Text = "";
         txt_Descripcion.Text = "";
-        ddl_Modulos.SelectedIndex = 0;
+        ddl_Usuario.SelectedIndex = 0;
         ddl_Gerencia.SelectedIndex = 0;
         txt_Codigo.UpdateAfterCallBack = true;
         txt_Descripcion.UpdateAfterCallBack = true;
-        ddl_Modulos.UpdateAfterCallBack = true;
+        ddl_Usuario.UpdateAfterCallBack = true;
         ddl_Gerencia.UpdateAfterCallBack = true;
 
     }
@@ -153,7 +153,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
         objEntidad.Descripcion = txt_Descripcion.Text;
         // Both lists get a leading prompt item from Util.AgregarSeleccione. Its value must convert
         // to an integer, or saving fails and the error message is shown.
-        objEntidad.IdUsuario = Convert.ToInt32(ddl_Modulos.SelectedValue);
+        objEntidad.IdUsuario = Convert.ToInt32(ddl_Usuario.SelectedValue);
         // An empty code box means a new record and is sent as id 0. Any other text must parse as
         // an integer or Convert throws.
         objEntidad.IdArchivo = (txt_Codigo.Text.Equals(String.Empty)) ? 0 : Convert.ToInt32(txt_Codigo.Text);
@@ -196,7 +196,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
     {
         txt_Codigo.Text = string.Empty;
         txt_Descripcion.Text = string.Empty;
-        ddl_Modulos.SelectedIndex = -1;
+        ddl_Usuario.SelectedIndex = -1;
     }
     protected void btn_cancelar_Click(object sender, EventArgs e)
     {
@@ -214,12 +214,12 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
 
         // A list item is picked only when the grid id exists in the list. Otherwise the list keeps
         // its previous selection.
-        if (ddl_Modulos.Items.FindByValue(gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[3].Text) != null)
+        if (ddl_Usuario.Items.FindByValue(gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[3].Text) != null)
         {
             // Clears the current selection first, because setting Selected on a second item would
             // leave two items marked.
-            ddl_Modulos.SelectedIndex = -1;
-            ddl_Modulos.Items.FindByValue(gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[3].Text).Selected = true;
+            ddl_Usuario.SelectedIndex = -1;
+            ddl_Usuario.Items.FindByValue(gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[3].Text).Selected = true;
         }
         if (ddl_Gerencia.Items.FindByValue(gvw_Datos.Rows[gvw_Datos.SelectedIndex].Cells[5].Text ) != null)
         {

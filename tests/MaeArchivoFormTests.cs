@@ -97,9 +97,9 @@ public class Pruebas : IClassFixture<Sitio>
     {
         string html = Boton(Abrir(), "btn_Nuevo");
         Assert.DoesNotContain(P + "btn_Eliminar", html);
-        html = Boton(html, "btn_Aceptar", "txt_Descripcion", "Planillas", "ddl_Modulos", "0", "ddl_Gerencia", "1");
+        html = Boton(html, "btn_Aceptar", "txt_Descripcion", "Planillas", "ddl_Usuario", "0", "ddl_Gerencia", "1");
         Assert.Contains("alert('Ocurrio un error", html);
-        html = Boton(html, "btn_Aceptar", "txt_Descripcion", "Planillas", "ddl_Modulos", "1", "ddl_Gerencia", "1");
+        html = Boton(html, "btn_Aceptar", "txt_Descripcion", "Planillas", "ddl_Usuario", "1", "ddl_Gerencia", "1");
         Assert.Contains("alert('El registro se inserto", html);
         Assert.Contains("<td>Planillas</td>", html);
         Assert.DoesNotContain(P + "txt_Descripcion", html);
@@ -115,7 +115,7 @@ public class Pruebas : IClassFixture<Sitio>
         Assert.Equal(id, Valor(html, "txt_Codigo"));
         Assert.Matches("selected=\"selected\" value=\"1\">Ana[\\s\\S]*selected=\"selected\" value=\"2\">Gerencia", html);
         Assert.Contains(P + "btn_Eliminar", html);
-        html = Boton(html, "btn_Aceptar", "txt_Descripcion", Valor(html, "txt_Descripcion"), "ddl_Modulos", "2", "ddl_Gerencia", "1");
+        html = Boton(html, "btn_Aceptar", "txt_Descripcion", Valor(html, "txt_Descripcion"), "ddl_Usuario", "2", "ddl_Gerencia", "1");
         Assert.Contains("alert('El registro se actualizo", html);
         Assert.Equal(id + "|Gestión & Archivo|2|1", Sql("SELECT * FROM MaeArchivo"));
     }
