@@ -69,7 +69,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
             CargarCombos();
         }
     }
-    public void gvw_Datos_PageIndexChanging(object sender, System.Web.UI.WebControls.GridViewPageEventArgs e)
+    public void gvw_Datos_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
         gvw_Datos.PageIndex = e.NewPageIndex;
         CargarData();
@@ -185,7 +185,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
             CambiarVista();
             CargarData();
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             Mensaje.MessageBox(Constantes.TraerMensajeError(), this);
         }
@@ -276,7 +276,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
             CambiarVista();
             ActualizarData();
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             Mensaje.MessageBox(Constantes.TraerMensajeError(), this);
         }
@@ -293,7 +293,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
     {
         for (int i = 0; i < gvw_Datos.Rows.Count; i++)
         {
-            if (((CheckBox)gvw_Datos.Rows[i].Cells[7].Controls[1]).Checked == true)
+            if (((CheckBox)gvw_Datos.Rows[i].Cells[7].Controls[1]).Checked)
             {
                 try
                 {
@@ -302,7 +302,7 @@ public partial class Maestros_MaeArchivo_Form : System.Web.UI.Page
                         Mensaje.MessageBox("Este registro tiene asociado documentos, eliminelos y vuelva a intentarlo", this);
                     }
                 }
-                catch (Exception ex) { Mensaje.MessageBox("Este registro tiene asociado indices, eliminelos y vuelva a intentarlo", this); break; }
+                catch (Exception) { Mensaje.MessageBox("Este registro tiene asociado indices, eliminelos y vuelva a intentarlo", this); break; }
             }
         }
         // Reloads the grid after the loop so deleted rows are no longer shown.
